@@ -49,10 +49,8 @@ namespace UnityEngine
             return copy;
         }
 
-        public static void Destroy(Object obj)
+        public static void Destroy(GameObject gameObject)
         {
-            var gameObject = obj as GameObject;
-            if (gameObject == null) { obj.destroyed = true; return; }
             if (gameObject.activeInHierarchy)
                 gameObject.Propagate(false);
             gameObject.transform.SetParent(null);
