@@ -75,7 +75,7 @@ public class LevelLoader : MonoBehaviour {
             var sprites = Singleton<GameController>.Instance.GetLevelSprites(level);
             if (sprites == null)
                 Debug.Log("sprites are: null");
-            imagesArea.SetImages(sprites);
+            imagesArea.SetImages(sprites ?? new Sprite[0]);
 
         //shuffling letters
 
