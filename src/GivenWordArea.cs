@@ -105,7 +105,7 @@ public class GivenWordArea : MonoBehaviour {
     public void RemoveLetter(int index)
     {
         // Matches by letter position and has no permanent check. It frees the slot holding a
-        // filler that is being hidden.
+        // letter that is being hidden or revealed.
         foreach(var letter in givenLetters)
         {
             if(letter.Index == index)

@@ -176,6 +176,7 @@ public class LevelLoader : MonoBehaviour {
         } while (reveals.Contains(index));
 
         reveals.Add(index);
+        wordArea.RemoveLetter(index);
         wordArea.PermanentShow(index, setWord.ToUpper()[index]);
         lettersOrganizer.PermanentReveal(index);
     }

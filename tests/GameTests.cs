@@ -145,7 +145,11 @@ public class GameTests : IDisposable {
     public void RevealLocksARightLetterForCoinsOrSaysThereAreTooFew()
     {
         StartGame();
+        TapLetters("EETR"); // TREE's letters, none in its own slot
         Tap("Reveal");
+        Assert.Equal(3, Slots().Count(s => s != ""));
+        Assert.Equal(3, FadedLetters().Count);
+        Tap("Clear");
         Assert.Equal(225, Coins);
         int revealed = Assert.Single(Revealed());
         Tap("Slot", revealed + 1);
