@@ -31,7 +31,7 @@ public class HiddenImage : MonoBehaviour {
         if (expanded)
             expanded = false;
         else
-            expanded = (hiddenImage == this) ? true : false;
+            expanded = hiddenImage == this;
         StartCoroutine(Expand());
     }
     IEnumerator Expand()
