@@ -3,8 +3,8 @@ using UnityEngine.UI;
 using System.Collections;
 
 /// <summary>
-/// Scales its own parent's parent between 1x and 2.12x. Clicking any image collapses an expanded
-/// one.
+/// Scales itself between 1x and 2.12x, bringing its parent's parent to the front as it grows.
+/// Clicking any image collapses an expanded one.
 /// </summary>
 public class HiddenImage : MonoBehaviour {
     bool expanded = false;
