@@ -76,9 +76,8 @@ public class PossibleLetters : MonoBehaviour {
         // A step of 12 in a note value doubles the pitch. For example, 0 gives 2^(-62/12)*16 and
         // 12 gives twice that.
         float pitch = (Mathf.Pow(2f, ((notes[song][currentNote]-13-49) / 12f)) * 440 / 27.5f);
-        float rVal = pitch;
         currentNote++;
-        return rVal;
+        return pitch;
     }
 
     public char GiveRandomLetter(string word, int index)
