@@ -33,8 +33,8 @@ public class HiddenImages : MonoBehaviour {
             reveal.revealIndex = i+1;
         }
 
-        foreach (var revelObj in reveals.Select(rev => rev.gameObject))
-            revelObj.SetActive(true);
+        foreach (var revealObject in reveals.Select(rev => rev.gameObject))
+            revealObject.SetActive(true);
     }
 
     public void Click(HiddenImage img)
